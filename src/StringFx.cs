@@ -141,9 +141,9 @@ namespace syntax
 		/// </summary>
 		public static string XmlUnescape(string s)
 		{
-			// &amp; is replaced after &lt; and &gt;, so "&amp;lt;" is decoded once to "&lt;"
-			// rather than to "<".
-			return string.IsNullOrEmpty(s) ? s : s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&amp;", "&").Replace("&quot;", "\"");
+			// &amp; is replaced last, so "&amp;lt;" and "&amp;quot;" are decoded once to "&lt;"
+			// and "&quot;" rather than to "<" and "\"".
+			return string.IsNullOrEmpty(s) ? s : s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&amp;", "&");
 		}
 
 		public static string MsSqlEscape(string s)
@@ -297,10 +297,9 @@ namespace syntax
 		/// </summary>
 		public static void RemoveLastCharacter(StringBuilder sb, string lastChar, string replaceChar)
 		{
-			// Builders of length 0 or 1 are left untouched; the replacement is limited to the
-			// final character, so with ";" the builder "a;b;" becomes "a;b" while "a;b" stays as
-			// it is.
-			if (sb.Length > 1)
+			// An empty builder is left untouched; the replacement is limited to the final
+			// character, so with ";" the builder "a;b;" becomes "a;b" while "a;b" stays as it is.
+			if (sb.Length > 0)
 			{
 				sb.Replace(lastChar, replaceChar, sb.Length - 1, 1);
 			}
