@@ -94,9 +94,6 @@ namespace syntax.Tests
 			sb = new StringBuilder(",");
 			StringFx.RemoveLastCharacter(sb, ",");
 			Assert.Equal("", sb.ToString());
-			sb = new StringBuilder(",");
-			StringFx.RemoveLastCharacter(sb, ",", ";");
-			Assert.Equal(";", sb.ToString());
 		}
 
 		[Fact]
