@@ -407,7 +407,7 @@ namespace syntax
 			foreach (char c in s)
 			{
 				// Wraps T-SQL LIKE wildcards in brackets so they match literally and doubles
-				// single quotes: "50%['x']" becomes "50[%][[]''x''[]]".
+				// single quotes: "50%['x']_" becomes "50[%][[]''x''[]][_]".
 				switch (c)
 				{
 					case '[':
@@ -421,6 +421,9 @@ namespace syntax
 						continue;
 					case '%':
 						sb.Append("[%]");
+						continue;
+					case '_':
+						sb.Append("[_]");
 						continue;
 				}
 

@@ -52,7 +52,7 @@ namespace syntax.Tests
 			Assert.Equal("O''Neil", StringFx.MsSqlEscape("O'Neil"));
 			Assert.Equal("It\\'s \\\"a\\\" \\\\", StringFx.JsEscape("It's \"a\" \\"));
 			Assert.Equal("\\\"a\\\\\\n\\r\\t\\f\\b\\u001F", StringFx.JsonEscape("\"a\\\n\r\t\f\b\u001f"));
-			Assert.Equal("50[%][[]''x''[]]", StringFx.SelectEscapeFilter("50%['x']"));
+			Assert.Equal("50[%][[]''x''[]][_]", StringFx.SelectEscapeFilter("50%['x']_"));
 		}
 
 		[Fact]
