@@ -89,7 +89,7 @@ namespace syntax
 				if (arrChar.Length != 0)
 				{
 					// 1st at uppercase
-					arrChar[0] = string.Empty.Insert(0, arrChar[0].ToString()).ToUpper().ToCharArray()[0];
+					arrChar[0] = char.ToUpper(arrChar[0]);
 				}
 				sb.Append(new string(arrChar));
 			}
