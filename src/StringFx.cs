@@ -319,7 +319,7 @@ namespace syntax
 				{
 					// $$ in a .NET replacement string stands for a literal dollar sign, so "$1"
 					// becomes "$$1" and is no longer read as a group reference.
-					sb.Append($"${c.ToString()}");
+					sb.Append($"${c}");
 				}
 				else
 				{
